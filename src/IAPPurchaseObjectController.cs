@@ -127,9 +127,9 @@ public class IAPPurchaseObjectController : MonoBehaviour
 
     public virtual void OnPurchase()
     {
-        // Only the Disabled state is refused here; any other network state proceeds to the
+        // Only the Offline state is refused here; any other network state proceeds to the
         // purchase.
-        if (NetworkState.CurrentState == NetworkConnectionState.Disabled)
+        if (NetworkState.CurrentState == NetworkState.Status.Offline)
         {
             MessagePopup.ShowOfflineMessage();
             return;

@@ -219,11 +219,11 @@ public class SocialShareManager : Singleton<SocialShareManager>
         Color32[] original = textureToShare.GetPixels32();
         Color32[] rotated = new Color32[original.Length];
         int targetIndex = 0;
-        // Each row is read right to left and written in order, so a w-by-h image becomes h-by-w;
-        // e.g. w=1080, h=1920 gives a 1920-by-1080 texture.
-        for (int j = 0; j < h; ++j)
+        // Each column, from the right, is read bottom to top and written as a row, so a w-by-h
+        // image is turned a quarter clockwise to h-by-w; e.g. w=1080, h=1920 gives 1920-by-1080.
+        for (int i = (w - 1); i >= 0; --i)
         {
-            for (int i = (w - 1); i >= 0; --i)
+            for (int j = 0; j < h; ++j)
             {
 
                 rotated[targetIndex] = original[i + (j * w)];

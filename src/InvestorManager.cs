@@ -1,0 +1,4 @@
+public class InvestorManager : SingletonInstance<InvestorManager>
+{
+    public double LifeTimeInvestorsEarned;
+}

@@ -1,0 +1,4 @@
+public class ShopManager : SingletonInstance<ShopManager>
+{
+    public IAPStoreController iapController;
+}

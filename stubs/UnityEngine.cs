@@ -270,6 +270,12 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
 
+        public new string name
+        {
+            get { return gameObject.name; }
+            set { gameObject.name = value; }
+        }
+
         public T GetComponent<T>()
         {
             return gameObject.GetComponent<T>();
@@ -624,7 +630,6 @@ namespace UnityEngine
             {
                 Component copy = (Component)Activator.CreateInstance(c.GetType(), true);
                 copy.gameObject = go;
-                copy.name = c.name;
                 go.m_components.Add(copy);
                 map[c] = copy;
             }

@@ -421,7 +421,7 @@ public static class Scene
 
     private static void BuildSharing(GameObject root)
     {
-        GameObject shareObject = Go("SocialShare", root);
+        GameObject shareObject = Stretch(Go("SocialShare", root), 0, 0, 1, 1);
         SocialShareManager share = shareObject.AddComponent<SocialShareManager>();
         share.ScreenShotZone = Stretch(Go("ScreenShotZone", shareObject), 0.1f, 0.3f, 0.9f, 0.6f).GetComponent<RectTransform>();
         share.Darkenator = Go("Darkenator", shareObject, false);

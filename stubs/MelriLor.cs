@@ -96,9 +96,15 @@ namespace MelriLor.Core.Storage
         public static explicit operator Value(long v) { return new Value(v.ToString(CultureInfo.InvariantCulture)); }
         public static explicit operator Value(double v) { return new Value(v.ToString("R", CultureInfo.InvariantCulture)); }
         public static explicit operator Value(string v) { return new Value(v); }
-        public static explicit operator int(Value v) { return (int)v.Number; }
-        public static explicit operator uint(Value v) { return (uint)v.Number; }
-        public static explicit operator long(Value v) { return (long)v.Number; }
+        public static explicit operator int(Value v) { return (int)(long)v; }
+        public static explicit operator uint(Value v) { return (uint)(long)v; }
+
+        public static explicit operator long(Value v)
+        {
+            long l;
+            return long.TryParse(v.m_text, NumberStyles.Integer, CultureInfo.InvariantCulture, out l) ? l : (long)v.Number;
+        }
+
         public static explicit operator double(Value v) { return v.Number; }
         public static explicit operator string(Value v) { return v.m_text; }
     }

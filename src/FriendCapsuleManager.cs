@@ -69,8 +69,9 @@ public class FriendCapsuleManager : SingletonInstance<FriendCapsuleManager>
         for (int i = 0; i < m_capsules.Count; i++)
         {
             FriendCapsule capsule = m_capsules[i];
-            float fill = 1f - (float)((capsule.NextRecharge - DateTime.Now).TotalSeconds / RechargeSeconds);
-            fill = Math.Clamp(fill, 0f, 1f);
+            // Counted in whole seconds, so a capsule is empty for its first second.
+            double elapsed = Math.Floor(RechargeSeconds - (capsule.NextRecharge - DateTime.Now).TotalSeconds);
+            float fill = Math.Clamp((float)(elapsed / RechargeSeconds), 0f, 1f);
             CapsuleStatus status = fill >= 1f ? CapsuleStatus.Full : fill > 0f ? CapsuleStatus.Filling : CapsuleStatus.Empty;
 
             if (force || status != capsule.Status)

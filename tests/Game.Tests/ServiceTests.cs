@@ -25,8 +25,8 @@ public class ServiceTests
         Assert.True(Plate(0) && Plate(1) && !Plate(2));
         Assert.Equal("Ben", GameObject.Find("NamePlate1/Name").GetComponent<Text>().text);
         TankPopulator tank = GameObject.Find("TankLocator0").GetComponentInChildren<TankPopulator>();
-        Assert.Equal("Filling", tank.Animator.State);
-        Assert.True(tank.GoopFill.fillAmount < 0.01f);
+        Assert.Equal("Empty", tank.Animator.State);
+        Assert.Equal(0f, tank.GoopFill.fillAmount);
 
         TanksController.Instance.OnTankPressed("x");
         TanksController.Instance.OnTankPressed("3");

@@ -182,12 +182,23 @@ public class ShareTests
     }
 
     [Fact]
-    public void OfflineASharesOnlyShowsTheOfflineMessage()
+    public void OfflineASharesOnlyShowsTheOfflineMessageAndGetSocialStartsOnceOnline()
     {
-        Play.Start();
+        Host.Reset();
+        NetworkState.NetworkStateChanged = null;
         NetworkState.CurrentState = NetworkState.Status.Offline;
+        Scene.Build();
+        Play.Frames(2);
+        Assert.Equal(0, SharePopup.ButtonsHolder.transform.childCount);
         SocialShareManager.Instance.DoInviteShare();
         Assert.False(SharePopup.Popup.activeSelf);
         Assert.Equal("No Connection", MessagePopup.Instance.Title.text);
+
+        NetworkState.CurrentState = NetworkState.Status.Online;
+        NetworkState.CurrentState = NetworkState.Status.Offline;
+        NetworkState.CurrentState = NetworkState.Status.Online;
+        Assert.Equal(3, SharePopup.ButtonsHolder.transform.childCount);
+        SocialShareManager.Instance.DoInviteShare();
+        Assert.True(SharePopup.Popup.activeSelf);
     }
 }

@@ -8,21 +8,21 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Starts the example's scene afresh, online, with its own storage file, and plays frames.
+/// Starts the example's scene afresh, online unless told, with its own storage file, and plays frames.
 /// </summary>
 public static class Play
 {
-    public static void Start(bool keepStorage = false)
+    public static void Start(bool keepStorage = false, NetworkState.Status network = NetworkState.Status.Online, int frames = 2)
     {
         Host.Reset();
         NetworkState.NetworkStateChanged = null;
-        NetworkState.CurrentState = NetworkState.Status.Online;
+        NetworkState.CurrentState = network;
         if (!keepStorage)
         {
             KeyValueStorage.FilePath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid() + ".json");
         }
         Scene.Build();
-        Frames(2);
+        Frames(frames);
     }
 
     public static void Frames(int count, float seconds = 1f / 30f)

@@ -91,9 +91,7 @@ public class ServiceTests
     [Fact]
     public void AForcedUpgradeWaitsForTheStringsThenAlertsAndOpensTheStore()
     {
-        Host.Reset();
-        NetworkState.NetworkStateChanged = null;
-        Scene.Build();
+        Play.Start(frames: 0);
         TIRForcedUpgradeHandler handler = Play.Get<TIRForcedUpgradeHandler>("UpgradeHandler");
         Assert.Equal(string.Empty, Play.Output(() => handler.HandleUpgradeError(new Request())));
 

@@ -184,11 +184,7 @@ public class ShareTests
     [Fact]
     public void OfflineASharesOnlyShowsTheOfflineMessageAndGetSocialStartsOnceOnline()
     {
-        Host.Reset();
-        NetworkState.NetworkStateChanged = null;
-        NetworkState.CurrentState = NetworkState.Status.Offline;
-        Scene.Build();
-        Play.Frames(2);
+        Play.Start(network: NetworkState.Status.Offline);
         Assert.Equal(0, SharePopup.ButtonsHolder.transform.childCount);
         SocialShareManager.Instance.DoInviteShare();
         Assert.False(SharePopup.Popup.activeSelf);

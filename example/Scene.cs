@@ -598,6 +598,8 @@ public static class Scene
         GameObject window = Go("Window", holder, false);
         Popup popup = window.AddComponent<Popup>();
         popup.Animator = window.AddComponent<Animator>();
+        popup.Animator.EndEvents["Enter"] = "EnterAnimationEnded";
+        popup.Animator.EndEvents["Exit"] = "ExitAnimationEnded";
         return popup;
     }
 

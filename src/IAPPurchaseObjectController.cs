@@ -135,10 +135,10 @@ public class IAPPurchaseObjectController : MonoBehaviour
             return;
         }
 
-        // The loading popup has no buttons, so something other than this method must close it when
-        // the purchase finishes or fails.
+        // The loading popup has no buttons, so the store's answer closes it when the purchase
+        // finishes or fails.
         MessagePopup.ShowMessageNoButtons("Misc_Loading", "Misc_Loading");
-        MelriLor.Core.Singleton<MelriLor.Store.StoreManager>.Instance.PurchaseProduct(this.StoreProduct, null);
+        MelriLor.Core.Singleton<MelriLor.Store.StoreManager>.Instance.PurchaseProduct(this.StoreProduct, (product, purchased) => MessagePopup.Instance.Popup.ClosePopup());
     }
     public void OpenOfferwall()
     {

@@ -53,10 +53,10 @@ namespace MelriLor.Store
             return m_owned.Contains(productIdentifier);
         }
 
-        /// <summary>For tests only.</summary>
-        public void SetOwnedByTest(string productIdentifier)
+        /// <summary>For tests only: static, so no host event (SendMessage) reaches it.</summary>
+        public static void SetOwnedByTest(string productIdentifier)
         {
-            m_owned.Add(productIdentifier);
+            Instance.m_owned.Add(productIdentifier);
         }
     }
 }

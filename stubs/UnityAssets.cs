@@ -285,15 +285,23 @@ namespace UnityEngine
     {
         public string State;
         public readonly Dictionary<string, object> Parameters = new Dictionary<string, object>();
+        /// <summary>
+        /// The clips' animation events, a setting the host fills: the method sent to this object
+        /// when a state's clip ends. The clips are blank, so they end on the next frame.
+        /// </summary>
+        public readonly Dictionary<string, string> EndEvents = new Dictionary<string, string>();
+        internal bool m_ended = true;
 
         public void Play(string stateName)
         {
             State = stateName;
+            m_ended = false;
         }
 
         public void SetTrigger(string name)
         {
             State = name;
+            m_ended = false;
         }
 
         public void SetBool(string name, bool value)

@@ -781,6 +781,17 @@ namespace UnityEngine
                     }
                 }
             }
+            foreach (Animator a in Live<Animator>())
+            {
+                if (a.isActiveAndEnabled && !a.m_ended)
+                {
+                    a.m_ended = true;
+                    if (a.EndEvents.TryGetValue(a.State, out string method))
+                    {
+                        a.gameObject.SendMessage(method);
+                    }
+                }
+            }
             RunCoroutines(false);
             GuiLabels.Clear();
             foreach (MonoBehaviour mb in Live<MonoBehaviour>())

@@ -174,7 +174,7 @@ public class CreatureTests
     private static DogIAPController BoughtDogAndFairy(float anchor)
     {
         Play.Start();
-        Singleton<StoreManager>.Instance.SetOwnedByTest("dog_companion");
+        StoreManager.SetOwnedByTest("dog_companion");
         DogIAPController dog = Play.Get<DogIAPController>("Dog");
         dog.RefreshVisibility();
         FairiePresent fairy = SpawnPresent();
@@ -202,7 +202,10 @@ public class CreatureTests
         Assert.False(fairy.IsAlive);
         dog.DogAnimator.Play("Idle1");
         Play.Frames(1);
-        Assert.Equal("Idle1", dog.DogAnimator.State);
+        float x = dog.DogContainer.transform.position.x;
+        Play.Frames(1);
+        Assert.Equal(x, dog.DogContainer.transform.position.x);
+        Assert.Null(GameObject.Find("dog_walk"));
     }
 
     [Fact]

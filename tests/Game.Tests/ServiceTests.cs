@@ -60,6 +60,7 @@ public class ServiceTests
         Assert.Equal("1,800", button.SalesTitle.text);
         Assert.True(button.SalesContainer.activeSelf);
         Assert.Equal("USD 1.99", button.Price.text);
+        Assert.Equal("Gold to spend in your bunker.", button.DescriptionText.text);
         Assert.True(button.HotDealContainer.activeSelf);
 
         NetworkState.CurrentState = NetworkState.Status.Offline;
@@ -69,6 +70,8 @@ public class ServiceTests
         Assert.Contains("gold_small not purchased (unpaid)", Play.Output(button.OnPurchase));
         Assert.Equal("Loading...", MessagePopup.Instance.Title.text);
         Assert.False(MessagePopup.Instance.Buttons.activeSelf);
+        Play.Frames(1);
+        Assert.False(MessagePopup.Instance.Popup.gameObject.activeSelf);
 
         button.OpenOfferwall();
         Assert.True(GameObject.Find("Offerwall").activeSelf);

@@ -20,7 +20,6 @@ public static class Program
     {
         NetworkState.CurrentState = NetworkState.Status.Online;
         Scene.Build();
-        Host.RunFrame(FrameTime);
         Console.WriteLine("ready: frame [n] | touch began|moved|stationary|ended X Y [pressure] | release | send OBJECT METHOD [ARG] | gui LABEL | network online|offline | message MINUTES SECONDS | bundle URL VERSION CRC | upgrade | show [OBJECT] | quit");
 
         string line;

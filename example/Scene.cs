@@ -316,6 +316,10 @@ public static class Scene
         enemy.walkInAudio = new[] { Clip("monster_walk_in") };
         enemy.OverlayWithStandardHit = true;
         GuestMonsterTemplate = monster;
+        WWW.Served.Clear();
+        WWW.Served["https://cdn.example/monster"] = new AssetBundle(monster);
+        // The guest-monster handler's own default: 3 minutes.
+        fairies.SpecialEnemySpawnFrequency = 3 * 60;
 
         GameObject popupHolder = Go("GuestPopup", root);
         SpecialEnemyPopup popup = popupHolder.AddComponent<SpecialEnemyPopup>();

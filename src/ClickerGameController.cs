@@ -29,7 +29,7 @@ public class ClickerGameController : SingletonInstance<ClickerGameController>
     /// <summary>
     /// Saves when forced or once enough saveable actions have gathered.
     /// </summary>
-    public void SaveData(bool force = false)
+    public void SaveData(bool force = true)
     {
         if (force || SaveableActions >= SaveActionsThreshold)
         {

@@ -222,15 +222,21 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>No network here: a download ends at once with an error.</summary>
+    /// <summary>
+    /// A download from the game's server (not rebuilt): it ends at once, with the bundle the host
+    /// serves at its URL while the network is online, else with an error naming why.
+    /// </summary>
     public class WWW
     {
+        /// <summary>The bundles the server serves, by URL: a setting the host fills.</summary>
+        public static readonly Dictionary<string, AssetBundle> Served = new Dictionary<string, AssetBundle>();
+
         public WWW(string url, AssetBundle bundle)
         {
             this.url = url;
             assetBundle = bundle;
             isDone = true;
-            error = bundle == null ? "no network: " + url + " can't be downloaded" : null;
+            error = bundle == null ? "nothing is served at " + url : null;
         }
 
         public string url { get; private set; }
@@ -240,7 +246,13 @@ namespace UnityEngine
 
         public static WWW LoadFromCacheOrDownload(string url, int version, uint crc)
         {
-            return new WWW(url, null);
+            if (MelriLor.Core.NetworkState.CurrentState == MelriLor.Core.NetworkState.Status.Offline)
+            {
+                return new WWW(url, null) { error = "offline: " + url + " can't be downloaded" };
+            }
+            AssetBundle bundle;
+            Served.TryGetValue(url, out bundle);
+            return new WWW(url, bundle);
         }
     }
 

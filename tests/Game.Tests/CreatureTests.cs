@@ -72,6 +72,7 @@ public class CreatureTests
         FairieManager fairies = FairieManager.Instance;
         fairies.PresentSpawnInterval = 1000;
         fairies.SetSpecialPresent(new List<GameObject> { Scene.GuestMonsterTemplate });
+        fairies.SpecialEnemySpawnFrequency = 0;
         Play.Frames(1);
         fairies.SpecialEnemySpawnFrequency = 1000;
         SpecialEnemy enemy = GameObject.Find("GuestMonster(Clone)").GetComponent<SpecialEnemy>();
@@ -80,6 +81,7 @@ public class CreatureTests
         Assert.Equal("Walk", enemy.Animator.State);
 
         enemy.OnTapPrize();
+        Assert.Equal(0, ClickerGameController.Instance.SaveableActions);
         enemy.OnTapPrize();
         Assert.Equal("Hit", enemy.Animator.State);
         enemy.OnTapPrize();
@@ -123,9 +125,12 @@ public class CreatureTests
         Play.Frames(2);
         Assert.NotNull(GameObject.Find("GuestMonster(Clone)"));
 
-        string output = Play.Output(() => Play.Start(true));
+        Play.Start(true);
         Assert.Equal(120, FairieManager.Instance.SpecialEnemySpawnFrequency);
-        Assert.Contains("Failed to download special enemy payload: no network: https://cdn.example/monster", output);
+        Play.Frames(1, 120f);
+        Assert.NotNull(GameObject.Find("GuestMonster(Clone)"));
+        string output = Play.Output(() => Play.Start(true, NetworkState.Status.Offline));
+        Assert.Contains("Failed to download special enemy payload: offline: https://cdn.example/monster", output);
 
         handler = Play.Get<SpecialEnemyMessageHandler>("Managers");
         handler.ProcessAssetBundle(new RemoteConfigResource
@@ -148,7 +153,7 @@ public class CreatureTests
         Play.Frames(2);
 
         string output = Play.Output(() => Play.Start(true));
-        Assert.Equal(0, FairieManager.Instance.SpecialEnemySpawnFrequency);
+        Assert.Equal(180, FairieManager.Instance.SpecialEnemySpawnFrequency);
         Assert.DoesNotContain("special enemy payload", output);
     }
 

@@ -25,8 +25,8 @@ public static class Scene
     {
         Host.SetScreen(1080, 1920);
         FacebookSignIn.Friends.Clear();
-        FacebookSignIn.Friends.Add(new FacebookSignIn.Account { Id = 101, Name = "Ana Silva" });
-        FacebookSignIn.Friends.Add(new FacebookSignIn.Account { Id = 102, Name = "Ben Okoro" });
+        FacebookSignIn.Friends.Add(new FacebookSignIn.Account { Id = 101, Name = "Ana Silva", LifeTimeEarnings = 4200000000, LifeTimeMutants = 1800000, DoomsDays = 4 });
+        FacebookSignIn.Friends.Add(new FacebookSignIn.Account { Id = 102, Name = "Ben Okoro", LifeTimeEarnings = 750000, LifeTimeMutants = 3000, DoomsDays = 1 });
         GetSocial.DeviceProviders.Clear();
         GetSocial.DeviceProviders.AddRange(new[] { "facebook", "twitter", "email" });
 
@@ -37,7 +37,9 @@ public static class Scene
         GameObject managers = Go("Managers", root);
         managers.AddComponent<LocalizationManager>().StringsResource = "Localization";
         managers.AddComponent<ClickerAnalytics>();
-        managers.AddComponent<InvestorManager>().LifeTimeInvestorsEarned = 2500000;
+        InvestorManager investors = managers.AddComponent<InvestorManager>();
+        investors.LifeTimeInvestorsEarned = 2500000;
+        investors.LifeTimeEarnings = 96000000;
         managers.AddComponent<TouchableRegistry>();
         managers.AddComponent<Achievements.AchievementManager>();
         MusicManager music = managers.AddComponent<MusicManager>();

@@ -37,8 +37,17 @@ public class FriendComparePopup : SingletonInstance<FriendComparePopup>
         SocialShareManager.Instance.DoFriendComparerShare(You, Friend);
     }
 
+    /// <summary>
+    /// A missing player (no login, or a tank with no friend) shows empty texts.
+    /// </summary>
     private static void Fill(DataCompare data, OddballSocialManager.FacebookFriend player)
     {
+        if (player == null)
+        {
+            data.Name.text = data.lifeTimeEarnings.text = data.lifeTimeMutants.text = data.DoomsDay.text = string.Empty;
+            return;
+        }
+
         data.Name.text = player.username;
         data.lifeTimeEarnings.text = ClickerHelpers.PrettyPrintDoubleWithLabelStrippingZeros(player.lifeTimeEarnings, 0);
         data.lifeTimeMutants.text = ClickerHelpers.PrettyPrintDoubleWithLabelStrippingZeros(player.lifeTimeMutants, 0);

@@ -1,4 +1,5 @@
 public class InvestorManager : SingletonInstance<InvestorManager>
 {
     public double LifeTimeInvestorsEarned;
+    public double LifeTimeEarnings;
 }

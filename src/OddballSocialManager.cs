@@ -45,6 +45,7 @@ public class OddballSocialManager : SingletonInstance<OddballSocialManager>
         {
             id = player.Id,
             username = player.Name,
+            lifeTimeEarnings = InvestorManager.Instance.LifeTimeEarnings,
             lifeTimeMutants = InvestorManager.Instance.LifeTimeInvestorsEarned,
             doomsDays = ClickerGameController.Instance.LifeTimeResets
         };
@@ -52,7 +53,14 @@ public class OddballSocialManager : SingletonInstance<OddballSocialManager>
         friendsData = new Dictionary<long, FacebookFriend>();
         foreach (FacebookSignIn.Account friend in friends)
         {
-            friendsData[friend.Id] = new FacebookFriend { id = friend.Id, username = friend.Name };
+            friendsData[friend.Id] = new FacebookFriend
+            {
+                id = friend.Id,
+                username = friend.Name,
+                lifeTimeEarnings = friend.LifeTimeEarnings,
+                lifeTimeMutants = friend.LifeTimeMutants,
+                doomsDays = friend.DoomsDays
+            };
         }
 
         bool firstLogin = !m_loggedInBefore;

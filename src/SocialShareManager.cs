@@ -204,23 +204,22 @@ public class SocialShareManager : Singleton<SocialShareManager>
 		// World corners are used as screen pixels, which works for a screen-space overlay canvas.
 		Rect rect =  new Rect(botLeft.x, botLeft.y, topRight.x - botLeft.x, topRight.y - botLeft.y);
 
-        int w = Screen.width, h = Screen.height;
+        int w = (int)rect.width, h = (int)rect.height;
 
         textureToShare = new Texture2D(w, h, TextureFormat.RGB24, true);
 
 		// ReadPixels must run after rendering finishes in the frame.
 		yield return new WaitForEndOfFrame();
 
-		// Only the zone is read into the bottom-left of a full-screen texture; the rest of the
-		// texture stays unwritten.
+		// The zone is read into a texture of its own size.
 		textureToShare.ReadPixels( rect, 0, 0);
 		textureToShare.Apply();
 
         Color32[] original = textureToShare.GetPixels32();
         Color32[] rotated = new Color32[original.Length];
         int targetIndex = 0;
-        // Each column, from the right, is read bottom to top and written as a row, so a w-by-h
-        // image is turned a quarter clockwise to h-by-w; e.g. w=1080, h=1920 gives 1920-by-1080.
+        // Each column, from the right, is read bottom to top and written as a row, so the zone's
+        // w-by-h image is turned a quarter clockwise to h-by-w.
         for (int i = (w - 1); i >= 0; --i)
         {
             for (int j = 0; j < h; ++j)

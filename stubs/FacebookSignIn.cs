@@ -1,5 +1,6 @@
 // Stand-in for Facebook sign-in (a sign-in service, not rebuilt): it signs in the player named by
-// the host's settings while the network is online, with the friends the host lists.
+// the host's settings while the network is online, with the friends the host lists and the
+// figures the game's server keeps for them.
 using System;
 using System.Collections.Generic;
 using MelriLor.Core;
@@ -12,6 +13,9 @@ namespace Facebook
         {
             public long Id;
             public string Name;
+            public double LifeTimeEarnings;
+            public double LifeTimeMutants;
+            public int DoomsDays;
         }
 
         public static readonly Account Player = new Account { Id = 1, Name = "Player" };

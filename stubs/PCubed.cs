@@ -16,7 +16,13 @@ namespace MelriLor.PCubed
 
     public class ServerConnection
     {
-        public bool IsReady { get; internal set; }
+        internal bool SignedIn;
+
+        /// <summary>Ready while signed in and the network is online.</summary>
+        public bool IsReady
+        {
+            get { return SignedIn && NetworkState.CurrentState == NetworkState.Status.Online; }
+        }
     }
 
     public class ServiceManager
@@ -128,7 +134,7 @@ namespace MelriLor.PCubed.Tasks
                 KeyValueStorage.Flush();
             }
             CoreObjectManager.ServiceManager.GetService<UserService>().CurrentUser = new UserService.User { PCubedID = id };
-            CoreObjectManager.ServerConnection.IsReady = true;
+            CoreObjectManager.ServerConnection.SignedIn = true;
             CurrentState = State.Success;
         }
     }

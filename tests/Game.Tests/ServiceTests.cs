@@ -34,7 +34,15 @@ public class ServiceTests
         TanksController.Instance.OnTankPressed("1");
         Assert.True(FriendComparePopup.Instance.Popup.gameObject.activeSelf);
         Assert.Equal("Ben Okoro", FriendComparePopup.Instance.Friend.Name.text);
+        Assert.Equal("750,000", FriendComparePopup.Instance.Friend.lifeTimeEarnings.text);
+        Assert.Equal("3,000", FriendComparePopup.Instance.Friend.lifeTimeMutants.text);
+        Assert.Equal("1", FriendComparePopup.Instance.Friend.DoomsDay.text);
+        Assert.Equal("96 Million", FriendComparePopup.Instance.You.lifeTimeEarnings.text);
         Assert.StartsWith("00:59:", FriendComparePopup.Instance.RechargeText.text);
+
+        TanksController.Instance.OnTankPressed("2");
+        Assert.Equal(string.Empty, FriendComparePopup.Instance.Friend.Name.text);
+        Assert.Equal("Ready", FriendComparePopup.Instance.RechargeText.text);
     }
 
     [Fact]
@@ -117,6 +125,12 @@ public class ServiceTests
         Host.PressedButton = "Register for Push Notes";
         Play.Frames(1);
         Assert.True(CoreObjectManager.ServiceManager.GetService<PushNotificationService>().Registered);
+
+        NetworkState.CurrentState = NetworkState.Status.Offline;
+        Host.PressedButton = "Register for Push Notes";
+        Play.Frames(1);
+        Assert.Contains("Connected to PCubed: No", Host.GuiLabels);
+        Assert.False(CoreObjectManager.ServiceManager.GetService<PushNotificationService>().Registered);
     }
 
     [Fact]

@@ -76,7 +76,7 @@ public class ShareTests
         Play.Start();
         Color32 marker = new Color32(255, 0, 0, 255);
         Host.ScreenPixels = new Color32[1080 * 1920];
-        // The zone starts at (108, 576): its pixel (10, 20) is turned to (20, 1069) of 1920 by 1080.
+        // The zone is 864 by 576 from (108, 576): its pixel (10, 20) is turned to (20, 853) of 576 by 864.
         Host.ScreenPixels[(576 + 20) * 1080 + 108 + 10] = marker;
         OddballUIResultPopup popup = Catch(1);
         popup.OnShareClicked();
@@ -92,9 +92,9 @@ public class ShareTests
 
         Assert.True(SharePopup.Popup.activeSelf);
         Texture2D picture = SharePopup.ShareImage.sprite.texture;
-        Assert.Equal(1920, picture.width);
-        Assert.Equal(1080, picture.height);
-        Assert.Equal(255, picture.GetPixels32()[1069 * 1920 + 20].r);
+        Assert.Equal(576, picture.width);
+        Assert.Equal(864, picture.height);
+        Assert.Equal(255, picture.GetPixels32()[853 * 576 + 20].r);
         Assert.Equal(1, picture.GetPixels32().Count(x => x.r == 255));
 
         string output = ShareWith("twitter");

@@ -78,6 +78,8 @@ public class DogIAPController : MonoBehaviour
             m_renderers[i].enabled = visible;
         }
 
+        m_isVisible = visible;
+
         if (!visible)
         {
             StopWalkingSound();
@@ -86,8 +88,6 @@ public class DogIAPController : MonoBehaviour
         {
             StartWalkingSound();
         }
-
-        m_isVisible = visible;
 	}
 
 	void Update()

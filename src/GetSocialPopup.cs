@@ -93,6 +93,7 @@ public class GetSocialPopup : Singleton<GetSocialPopup>
 		if(image != null)
 		{
 			// Pivot at the bottom-left corner; the sprite covers the whole texture.
+			Destroy(ShareImage.sprite);
 			ShareImage.sprite = Sprite.Create(image, new Rect(0,0,image.width,image.height), Vector2.zero);
 		}
 

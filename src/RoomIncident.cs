@@ -75,8 +75,8 @@ public class RoomIncident : MonoBehaviour
         {
             if (Incident.CurrentState == Incident.State.Ended)
             {
-                // If we're ending this encounter, remove the 3D content.
-                Destroy3DContent();
+                // If we're ending this encounter, remove the 3D content; the end is told once, below.
+                Set3DContentActive(false);
                 // Only an ended incident is removed from the manager; an unended one is just
                 // detached locally and can be restored later.
                 SingletonInstance<IncidentsManager>.Instance.DestroyIncident(Incident);

@@ -35,6 +35,15 @@ public class RoomOddball : RoomCharacterRigHolder
         manager.OnOddballRemoved += OnOddballStateChanged;
     }
 
+    void OnDestroy()
+    {
+        if (OddballManager.Instance != null)
+        {
+            OddballManager.Instance.OnOddballAdded -= OnOddballStateChanged;
+            OddballManager.Instance.OnOddballRemoved -= OnOddballStateChanged;
+        }
+    }
+
     void OnPurchaseStateChanged(bool isUnlocked, bool isPurchased)
     {
         // Guaranteed to be unlocked before purchased.
@@ -59,6 +68,8 @@ public class RoomOddball : RoomCharacterRigHolder
         {
             VisualsPool<OddballPool>.Instance.ReturnResource(CurrentVisual);
             CurrentVisual = null;
+            HasCharacter = false;
+            CharacterRig = null;
         }
     }
     

@@ -58,6 +58,11 @@ public class SocialShareManager : Singleton<SocialShareManager>
 		InitialiseGetSocial();
 	}
 
+	private void OnDestroy()
+	{
+		NetworkState.NetworkStateChanged -= OnNetworkStateChanged;
+	}
+
 	public bool IsInvite(){
 		return (shareType == ShareOpportunityType.SPACE_INVITER);
 	}
@@ -229,6 +234,7 @@ public class SocialShareManager : Singleton<SocialShareManager>
                 targetIndex++;
             }
         }
+        Destroy(textureToShare);
         textureToShare = new Texture2D(h, w, TextureFormat.RGB24, false);
         textureToShare.SetPixels32(rotated);
         textureToShare.Apply();
@@ -365,6 +371,12 @@ public class SocialShareManager : Singleton<SocialShareManager>
 	public void Clear()
 	{
 		HideShareScreen();
+
+		// A screenshot is released once its popup closes; the invite image is a loaded resource.
+		if (shareType != ShareOpportunityType.SPACE_INVITER)
+		{
+			Destroy(textureToShare);
+		}
 	}
 
 	private enum ShareOpportunityType

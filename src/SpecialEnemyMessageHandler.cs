@@ -19,6 +19,7 @@ public class SpecialEnemyMessageHandler : UnityEngine.MonoBehaviour
 
     // Payload
     private static UnityEngine.WWW payload;
+    private UnityEngine.Coroutine downloadRoutine;
 
     // Download data parse 
     private System.Collections.Generic.Dictionary<string, MelriLor.Core.Storage.Value> payloadData;
@@ -130,13 +131,14 @@ public class SpecialEnemyMessageHandler : UnityEngine.MonoBehaviour
                 // previous payload is still downloading. Stop current progress to eventually renew the payload to a new one
                 if (payload != null)
                 {
-                    StopCoroutine(DownloadPayload());
+                    StopCoroutine(downloadRoutine);
+                    payload.Dispose();
                     payload = null;
                 }
                 // Version and CRC key the cache, so the same URL and version loads from disk
                 // rather than the network.
                 payload = UnityEngine.WWW.LoadFromCacheOrDownload(url, ver, crc);
-                StartCoroutine(DownloadPayload());
+                downloadRoutine = StartCoroutine(DownloadPayload());
             }
         }
     }
@@ -169,6 +171,9 @@ public class SpecialEnemyMessageHandler : UnityEngine.MonoBehaviour
         {
             MelriLor.Core.Log.Debug("Failed to download special enemy payload: " + payload.error);
         }
+
+        payload.Dispose();
+        isDownloading = false;
     }
     
     public  void RemoveSpecialEnemyContent()

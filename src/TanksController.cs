@@ -54,6 +54,24 @@ public class TanksController : MonoBehaviour
         NetworkState.NetworkStateChanged += NetworkStateChanged;
     }
 
+    void OnDestroy()
+    {
+        if (OddballSocialManager.Instance != null)
+        {
+            OddballSocialManager.Instance.OnFBLoggedIn -= OnFacebookLoggedIn;
+        }
+
+        if (FriendCapsuleManager.Instance != null)
+        {
+            FriendCapsuleManager.Instance.OnCapsuleStatusChanged -= SetIndividualTankAnimation;
+            FriendCapsuleManager.Instance.OnGoopFillerStatusChanged -= OnGoopFillerStatusChanged;
+            FriendCapsuleManager.Instance.FriendCapsuleDataReady -= SetupTanks;
+            FriendCapsuleManager.Instance.OnCapsuleFriendChanged -= SetupIndividualTank;
+        }
+
+        NetworkState.NetworkStateChanged -= NetworkStateChanged;
+    }
+
     void Start()
     {
         // Instantiate tanks from locator list

@@ -254,6 +254,12 @@ namespace UnityEngine
             Served.TryGetValue(url, out bundle);
             return new WWW(url, bundle);
         }
+
+        /// <summary>Releases the request: its bundle is no longer reachable through it.</summary>
+        public void Dispose()
+        {
+            assetBundle = null;
+        }
     }
 
     public class AnimationClip : Object

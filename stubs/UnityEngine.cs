@@ -131,6 +131,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            MissingReferenceException.ThrowIfDestroyed(this);
             Host.ChangeActivation(this, () => m_activeSelf = value);
         }
 
@@ -268,7 +269,14 @@ namespace UnityEngine
     public class Component : Object
     {
         public GameObject gameObject { get; internal set; }
-        public Transform transform { get { return gameObject.transform; } }
+        public Transform transform
+        {
+            get
+            {
+                MissingReferenceException.ThrowIfDestroyed(this);
+                return gameObject.transform;
+            }
+        }
 
         public new string name
         {
@@ -346,6 +354,11 @@ namespace UnityEngine
             Host.s_coroutines.RemoveAll(c => c.m_owner == this && c.m_stack.Contains(routine));
         }
 
+        public void StopCoroutine(Coroutine routine)
+        {
+            Host.s_coroutines.Remove(routine);
+        }
+
         public void StopAllCoroutines()
         {
             Host.s_coroutines.RemoveAll(c => c.m_owner == this);
@@ -354,6 +367,22 @@ namespace UnityEngine
 
     public class YieldInstruction
     {
+    }
+
+    /// <summary>Thrown where a script uses a destroyed object as if it were alive.</summary>
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message)
+        {
+        }
+
+        internal static void ThrowIfDestroyed(Object obj)
+        {
+            if (obj.m_destroyed)
+            {
+                throw new MissingReferenceException("The object of type " + obj.GetType().Name + " has been destroyed but you are still trying to access it.");
+            }
+        }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -865,6 +894,10 @@ namespace UnityEngine
                 c.gameObject.m_components.Remove(c);
                 s_components.Remove(c);
                 c.m_destroyed = true;
+            }
+            else
+            {
+                obj.m_destroyed = true;
             }
         }
 

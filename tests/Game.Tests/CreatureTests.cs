@@ -132,7 +132,13 @@ public class CreatureTests
         string output = Play.Output(() => Play.Start(true, NetworkState.Status.Offline));
         Assert.Contains("Failed to download special enemy payload: offline: https://cdn.example/monster", output);
 
+        // Of two loads in one frame, only the later download goes on.
         handler = Play.Get<SpecialEnemyMessageHandler>("Managers");
+        handler.StartCoroutine(handler.ProcessMessage(Message(2, 60)));
+        handler.StartCoroutine(handler.ProcessMessage(Message(2, 60)));
+        output = Play.Output(() => Play.Frames(1));
+        Assert.Equal(2, output.Split("Failed to download").Length);
+
         handler.ProcessAssetBundle(new RemoteConfigResource
         {
             PayloadDescription = new RemoteConfigResource.Description { URL = "https://cdn.example/monster" },

@@ -113,5 +113,10 @@ public class RoomTests
         holder.parent.GetComponent<Room>().ResetData();
         Assert.Equal(0, holder.childCount);
         Assert.Equal(2, OddballPool.Instance.Container.childCount);
+
+        // A destroyed holder no longer hears new catches.
+        Object.Destroy(holder.gameObject);
+        Play.Frames(1);
+        OddballManager.Instance.StartCoroutine(OddballManager.Instance.Catch(1));
     }
 }

@@ -57,6 +57,11 @@ public class ServiceTests
         Assert.False(Plate(0) || Plate(1));
         NetworkState.CurrentState = NetworkState.Status.Online;
         Assert.True(Plate(0) && Plate(1) && !Plate(2));
+
+        // A destroyed controller no longer hears the network.
+        Object.Destroy(TanksController.Instance.gameObject);
+        Play.Frames(1);
+        NetworkState.CurrentState = NetworkState.Status.Offline;
     }
 
     [Fact]

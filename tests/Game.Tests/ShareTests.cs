@@ -103,6 +103,11 @@ public class ShareTests
         Assert.Contains("social share NEW_ROOMIE to twitter", output);
         string file = output.Split("picture: ")[1].Trim();
         Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(file).Take(4).ToArray());
+
+        // Closing the share releases its picture.
+        SharePopup.ClosePopup();
+        Play.Frames(1);
+        Assert.True(picture == null);
     }
 
     [Fact]

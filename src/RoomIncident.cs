@@ -47,6 +47,15 @@ public class RoomIncident : MonoBehaviour
         SingletonInstance<IncidentsManager>.Instance.OnIncidentsDestroyed += OnIncidentsDestroyed;
     }
 
+    private void OnDestroy()
+    {
+        if (SingletonInstance<IncidentsManager>.Instance != null)
+        {
+            SingletonInstance<IncidentsManager>.Instance.OnIncidentCreated -= OnIncidentCreated;
+            SingletonInstance<IncidentsManager>.Instance.OnIncidentsDestroyed -= OnIncidentsDestroyed;
+        }
+    }
+
     private void OnRoomDisabled(Room room)
     {
         // Only ended incidents are cleared when the room is disabled, so a running incident

@@ -46,6 +46,12 @@ public class RoomTests
         Assert.Null(room.Incident);
         Assert.True(content2D == null);
         Assert.Null(IncidentsManager.Instance.GetIncidentForLocation(0, room.GetComponent<Room>().RoomIndex));
+
+        // A destroyed room no longer takes new incidents.
+        Object.Destroy(room.gameObject);
+        Play.Frames(1);
+        IncidentsManager.Instance.SpawnInterval = 0;
+        Play.Frames(4);
     }
 
     [Fact]

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine, the host program of the game's scripts (no registry serves it).
 // It keeps only the semantics the scripts rely on: lifecycle messages found by name, end-of-frame
-// Destroy with the overloaded ==, Instantiate cloning a whole tree, coroutines, OnEnable/OnDisable
-// on activation changes, and RectTransform positions from anchors. Host runs the frames.
+// Destroy with the overloaded == (a destroyed object's transform or SetActive throws), Instantiate
+// cloning a whole tree, coroutines, OnEnable/OnDisable on activation changes, and RectTransform
+// positions from anchors. Host runs the frames.
 using System;
 using System.Collections;
 using System.Collections.Generic;

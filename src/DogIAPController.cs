@@ -139,9 +139,8 @@ public class DogIAPController : MonoBehaviour
 			return;
 		}
 
-		// Despite the name, this is true when the fairy is to the right of the dog.
-		bool facingLeft = m_fairyToChase.transform.position.x > DogContainer.transform.position.x;
-		Vector3 directionVect = facingLeft ? Vector3.right : Vector3.left;
+		bool movingRight = m_fairyToChase.transform.position.x > DogContainer.transform.position.x;
+		Vector3 directionVect = movingRight ? Vector3.right : Vector3.left;
 
 		Vector3 newScale = DogContainer.transform.localScale;
 		// Sprite art faces opposite to travel, so scale.x is set to minus the travel direction; it
@@ -190,8 +189,8 @@ public class DogIAPController : MonoBehaviour
 		else
 		{
 			// Negative scale means the dog travels right, matching the flip rule in ChaseFairy.
-			bool facingLeft = DogContainer.transform.localScale.x < 0f;
-			Vector3 directionVect = facingLeft ? Vector3.right : Vector3.left;
+			bool movingRight = DogContainer.transform.localScale.x < 0f;
+			Vector3 directionVect = movingRight ? Vector3.right : Vector3.left;
 
 			DogContainer.transform.position += directionVect * m_dogMoveSpeed * Time.deltaTime;
 		}
@@ -220,8 +219,8 @@ public class DogIAPController : MonoBehaviour
 					// Already in range: face the fairy and attack straight away without a chase.
 					if (distance <= DogAttackDistance)
 					{
-						bool facingLeft = m_fairyToChase.transform.position.x > DogContainer.transform.position.x;
-						Vector3 directionVect = facingLeft ? Vector3.right : Vector3.left;
+						bool movingRight = m_fairyToChase.transform.position.x > DogContainer.transform.position.x;
+						Vector3 directionVect = movingRight ? Vector3.right : Vector3.left;
 
 						Vector3 newScale = DogContainer.transform.localScale;
 						if (newScale.x == directionVect.x)

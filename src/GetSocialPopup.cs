@@ -65,8 +65,8 @@ public class GetSocialPopup : Singleton<GetSocialPopup>
 		newButton.transform.SetParent(ButtonsHolder.transform, false);
 		newButton.transform.localScale = Vector3.one;
 		
-		ShareDestinationButton hey = newButton.GetComponent<ShareDestinationButton>();
-		hey.Populate(provider);
+		ShareDestinationButton destinationButton = newButton.GetComponent<ShareDestinationButton>();
+		destinationButton.Populate(provider);
 
 		Debug.Log("Destination:" + provider);
 		string spriteName = provider;
@@ -82,8 +82,8 @@ public class GetSocialPopup : Singleton<GetSocialPopup>
 		// With no matching icon the button keeps the template's image.
 		if(destinationSprite != null)
 		 {
-			hey.destinationImage.sprite = destinationSprite;
-			hey.destinationImage.SetAllDirty();
+			destinationButton.destinationImage.sprite = destinationSprite;
+			destinationButton.destinationImage.SetAllDirty();
 
 		 }
 	}

@@ -44,7 +44,7 @@ public class SocialShareFriendComparePopulator : MonoBehaviour
 
 		// SocialTextID must be non-empty; the chosen ID is also the fallback text if no
 		// localisation exists.
-		string shareString = SocialTextID.GetRandom<string>();
+		string shareString = SocialTextID.GetRandom();
 
 		FinalShareText = LocalizationManager.Instance.GetLocalizedText(shareString, shareString);
 

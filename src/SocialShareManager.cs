@@ -22,7 +22,7 @@ public class SocialShareManager : Singleton<SocialShareManager>
 	public GameObject Flash;
 
 	/// <summary>
-	/// Not read by the code shown; DoScreenShot always rotates.
+	/// Not read; DoScreenShot always rotates.
 	/// </summary>
 	public bool Rotate2Landscape;
 
@@ -103,9 +103,9 @@ public class SocialShareManager : Singleton<SocialShareManager>
 		// Input stays blocked until HideShareScreen.
 		ClickerGameController.Instance._clickerUIController.BlockInput();
 
-		Oddball room = OddballManager.Instance.Oddballs[oddballID];
+		Oddball oddball = OddballManager.Instance.Oddballs[oddballID];
 
-		RoomiePopulator.Populate(room);
+		RoomiePopulator.Populate(oddball);
 
 		m_facebookShareString = RoomiePopulator.FinalShareText;
 
@@ -151,7 +151,7 @@ public class SocialShareManager : Singleton<SocialShareManager>
 
 		shareType = ShareOpportunityType.SPACE_INVITER;
 
-		string selectedShare = InviteStringID.GetRandom<string>();
+		string selectedShare = InviteStringID.GetRandom();
 		// Invites skip the screenshot and open the popup straight away.
 		m_facebookShareString = LocalizationManager.Instance.GetLocalizedText(selectedShare, selectedShare) + " [APP_INVITE_URL]";
 
@@ -170,7 +170,7 @@ public class SocialShareManager : Singleton<SocialShareManager>
     	Darkenator.SetActive(true);
 
 		// If the chosen ID has no localisation, the fixed English text is used.
-		string shareString = LocalizationManager.Instance.GetLocalizedText(apocalypseData.SocialText.GetRandom<string>(), "I just caused an atomic meltdown in #DoomsdayClicker! I'm sure everyone's fine!");
+		string shareString = LocalizationManager.Instance.GetLocalizedText(apocalypseData.SocialText.GetRandom(), "I just caused an atomic meltdown in #DoomsdayClicker! I'm sure everyone's fine!");
 
     	shareType = ShareOpportunityType.DOOMSDAY;
 		m_facebookShareString = shareString + " [APP_INVITE_URL]";
@@ -188,8 +188,7 @@ public class SocialShareManager : Singleton<SocialShareManager>
 	{
 		// Also false while online when the SDK reports no providers, so the popup is never opened
 		// empty.
-		bool getSocialAvailable = NetworkState.CurrentState == NetworkState.Status.Online && getSocialInitialised && getSocial.GetSupportedInviteProviders().Length > 0;
-		return getSocialAvailable;
+		return NetworkState.CurrentState == NetworkState.Status.Online && getSocialInitialised && getSocial.GetSupportedInviteProviders().Length > 0;
 	}
 
 	IEnumerator DoScreenShot()
@@ -203,8 +202,6 @@ public class SocialShareManager : Singleton<SocialShareManager>
 
 		Vector2 botLeft = corners[0];
 		Vector2 topRight = corners[2];
-
-		Vector3 middlePoint = ScreenShotZone.position;
 
 		// World corners are used as screen pixels, which works for a screen-space overlay canvas.
 		Rect rect =  new Rect(botLeft.x, botLeft.y, topRight.x - botLeft.x, topRight.y - botLeft.y);
@@ -254,10 +251,10 @@ public class SocialShareManager : Singleton<SocialShareManager>
 		// to every share but invites.
 		if(shareType != ShareOpportunityType.SPACE_INVITER && destination == "facebook")
 		{
-			using( AndroidJavaClass cs = new AndroidJavaClass("com.unity3d.player.UnityPlayer") ){
-			    using( AndroidJavaObject activity = cs.GetStatic<AndroidJavaObject>("currentActivity") ){
-			        using( AndroidJavaClass jc = new AndroidJavaClass("com.melrilor.Utilities") ){
-			        	bool isFacebookInstalled = jc.CallStatic<bool>("IsFacebookInstalled");
+			using( AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer") ){
+			    using( AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity") ){
+			        using( AndroidJavaClass utilities = new AndroidJavaClass("com.melrilor.Utilities") ){
+			        	bool isFacebookInstalled = utilities.CallStatic<bool>("IsFacebookInstalled");
 
 			        	if(!isFacebookInstalled)
 			        	{
@@ -270,7 +267,7 @@ public class SocialShareManager : Singleton<SocialShareManager>
 		}
 
 		// Stays null when there is no texture, and the invite is sent with no image.
-		byte[] imageBytes = null;;
+		byte[] imageBytes = null;
 
 		string category = string.Empty;
 		 string subcategory = string.Empty;

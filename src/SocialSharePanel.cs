@@ -50,7 +50,7 @@ public class SocialSharePanel : MonoBehaviour
 			m_apocalypseData = data.LoadedShareData;
 			m_apocalypseIndex = data.Index;
 			// Environments must be non-empty; a new random choice is made on every Populate.
-			m_environmentData = Environments.GetRandom<SocialShareData>();
+			m_environmentData = Environments.GetRandom();
 
 			RefreshText();
 

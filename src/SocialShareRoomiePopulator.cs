@@ -51,7 +51,7 @@ public class SocialShareRoomiePopulator : MonoBehaviour
 
 		RoomieIcon.SetAllDirty();
 
-		string shareString = SocialTextID.GetRandom<string>();
+		string shareString = SocialTextID.GetRandom();
 
 		FinalShareText = LocalizationManager.Instance.GetLocalizedText(shareString, shareString);
 

@@ -88,13 +88,13 @@ public class TanksController : MonoBehaviour
     void InstantiateTanks()
     {
         int index = 0;
-        foreach(var transform in TankLocators)
+        foreach(var locator in TankLocators)
         {
             // instantiate a tank prefab        
-            GameObject tank = (GameObject)GameObject.Instantiate(tankPrefab, Vector3.zero, Quaternion.identity);
+            GameObject tank = GameObject.Instantiate(tankPrefab, Vector3.zero, Quaternion.identity);
 
             // set good values on the tank
-            tank.transform.SetParent(transform);
+            tank.transform.SetParent(locator);
             // Local transform is reset after parenting so the prefab matches the locator, whatever
             // its own scale or rotation.
             tank.transform.localPosition = Vector3.zero;
@@ -109,7 +109,7 @@ public class TanksController : MonoBehaviour
     /// <summary>
     /// When logged in via the FB sdk
     /// </summary>
-    void OnFacebookLoggedIn(bool FirstLogin)
+    void OnFacebookLoggedIn(bool firstLogin)
     {
         isLoggedIn = true;
         // Re-applies the current network state so plates that were hidden while logged out become
@@ -129,12 +129,12 @@ public class TanksController : MonoBehaviour
             // Online with no friend data yet gives a count of zero, which hides every plate.
             Dictionary<long,OddballSocialManager.FacebookFriend> friends = OddballSocialManager.Instance.friendsData;
             
-            int f = 0;
+            int friendCount = 0;
             
             if(friends != null)
-                f = friends.Count;
+                friendCount = friends.Count;
                         
-            SetupButtons(f);
+            SetupButtons(friendCount);
         }
     }
 
@@ -168,14 +168,14 @@ public class TanksController : MonoBehaviour
     /// <summary>
     /// Sets up the buttons for the number of friends that has logged in 
     /// </summary>
-    /// <param name="NumOfFriends"></param>
-    public void SetupButtons(int NumOfFriends)
+    /// <param name="numOfFriends"></param>
+    public void SetupButtons(int numOfFriends)
     {
         for (int i = 0; i < NamePlates.Length; ++i)
         {
             // A plate shows only when logged in and its index is below the friend count; a count
             // above the plate total just shows all.
-            NamePlates[i].SetActive( (i < NumOfFriends) && isLoggedIn);        
+            NamePlates[i].SetActive( (i < numOfFriends) && isLoggedIn);        
         }
     }
 
@@ -190,9 +190,9 @@ public class TanksController : MonoBehaviour
         // The id arrives as text from a UI event; anything that does not parse to a valid locator
         // index is ignored.
         int index = -1;
-        bool parse = int.TryParse(id, out index);
+        bool parsed = int.TryParse(id, out index);
 
-        if(!parse || index < 0 || index >= TankLocators.Length)
+        if(!parsed || index < 0 || index >= TankLocators.Length)
         {
             Log.Debug("FB: Tank Controller - Failed parsing id: " + id);
             return;
@@ -246,9 +246,9 @@ public class TanksController : MonoBehaviour
         Dictionary<long, OddballSocialManager.FacebookFriend> friends = OddballSocialManager.Instance.friendsData;
         
         // Set Display name
-        string name = friends[pcubedId].username;
+        string username = friends[pcubedId].username;
         // Only the first word of the username is shown; a name with no space is shown whole.
-        string formattedName = name.Split(' ')[0];
+        string formattedName = username.Split(' ')[0];
         NamePlates[index].GetComponentInChildren<Text>().text = formattedName;
 
         // Get profile image

@@ -185,7 +185,7 @@ public class OddballUIResultPopup : OddballUIIndividualPopup
         OpenPopup(oddball, isDuplicate, canRetry, videoAsDisabled);
 
         // Ignores clicks; resumes only after the exit animation ends.
-        yield return new WaitUntil(() => Closed == true);
+        yield return new WaitUntil(() => Closed);
     }
 
     string GetDuplicateText()

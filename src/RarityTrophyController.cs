@@ -9,7 +9,7 @@ public class RarityTrophyController : MonoBehaviour
     public Image dirt;
     public Color[] dirt_colors;
 
-    public void  SetupTrophies( int SectorIndex,int silverTrophiesNum, int goldTrophiesNum, int platinumTrophiesNum)
+    public void  SetupTrophies( int sectorIndex,int silverTrophiesNum, int goldTrophiesNum, int platinumTrophiesNum)
     {
         // Each tier's trophy appears once ten or more items of that rarity are collected.
         silverTrophy.SetActive(silverTrophiesNum >= 10);
@@ -17,6 +17,6 @@ public class RarityTrophyController : MonoBehaviour
         platinumTrophy.SetActive(platinumTrophiesNum >= 10);
 
         // dirt_colors needs an entry for every sector index passed in.
-        dirt.color = dirt_colors[SectorIndex];
+        dirt.color = dirt_colors[sectorIndex];
     }
 }

@@ -386,7 +386,7 @@ public class RoomIncident : MonoBehaviour
         ui.RefreshHealth(Incident);
 
         // Float division gives 0..1; a MaxHealth of zero would give NaN or infinity.
-        float percentage = (float)Incident.Health / (float)Incident.MaxHealth;
+        float percentage = (float)Incident.Health / Incident.MaxHealth;
         for (int i = 0; i < Animations.Count; i++)
         {
             Animations[i].RoomIncident = this;

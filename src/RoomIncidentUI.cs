@@ -31,7 +31,7 @@ public class RoomIncidentUI : MonoBehaviour
                 if (Stars[i] != null)
                 {
                     bool on = i < generator.CurrentLevel.StarCount;
-                    Stars[i].gameObject.SetActive(on);
+                    Stars[i].SetActive(on);
                 }
             }
         }
@@ -49,7 +49,7 @@ public class RoomIncidentUI : MonoBehaviour
         {
             // Fraction of progress within the current level, e.g. count 15 with XP 10 and NextXP
             // 30 gives 0.25.
-            float amount = (float)(generator.CurrentCount - generator.CurrentLevel.XP) / (float)(generator.CurrentLevel.NextXP - generator.CurrentLevel.XP);
+            float amount = (float)(generator.CurrentCount - generator.CurrentLevel.XP) / (generator.CurrentLevel.NextXP - generator.CurrentLevel.XP);
             // The top rarity shows a full bar regardless of the XP span.
             if (generator.CurrentLevel.Rarity == ClickerConstants.Rarity.Platinum)
             {
@@ -69,7 +69,7 @@ public class RoomIncidentUI : MonoBehaviour
         if (HealthSlider != null)
         {
             // Health over max as a 0..1 fill; a MaxHealth of zero would give NaN.
-            float amount = (float)incident.Health / (float)incident.MaxHealth;
+            float amount = (float)incident.Health / incident.MaxHealth;
             HealthSlider.fillAmount = amount;
         }
     }

@@ -90,7 +90,7 @@ public class RoomOddball : RoomCharacterRigHolder
         }
 
         // An unpurchased room or one without a controller shows no character.
-        if (Room.Controller != null && Room.Controller.IsPurchased == true)
+        if (Room.Controller != null && Room.Controller.IsPurchased)
         {
             CurrentVisual = oddballPool.GetResource(sectorIndex, Room.RoomIndex);
         }

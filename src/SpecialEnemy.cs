@@ -65,7 +65,7 @@ public class SpecialEnemy : FairiePresent
                 {
                     SoundManager.Instance.PlaySound(hitAudio.GetRandom(), hitVolume);
 
-                    if ( OverlayWithStandardHit == true )
+                    if ( OverlayWithStandardHit )
                     {
                         SoundManager.Instance.PlaySoundType(ClickerSound.critterKill);
                     }

@@ -55,10 +55,10 @@ public class SpecialEnemyMessageHandler : UnityEngine.MonoBehaviour
             ver = resource.PayloadDescription.Version;
         }
 
-        UnityEngine.GameObject[] allObj = resource.Payload.assetBundle.LoadAllAssets<UnityEngine.GameObject>();
+        UnityEngine.GameObject[] prefabs = resource.Payload.assetBundle.LoadAllAssets<UnityEngine.GameObject>();
         System.Collections.Generic.List<UnityEngine.GameObject> enemies = new System.Collections.Generic.List<UnityEngine.GameObject>();
 
-        foreach (UnityEngine.GameObject prefab in allObj)
+        foreach (UnityEngine.GameObject prefab in prefabs)
         {
             enemies.Add(prefab);
         }
@@ -113,18 +113,18 @@ public class SpecialEnemyMessageHandler : UnityEngine.MonoBehaviour
         bool expired = expireDateTime <= System.DateTime.UtcNow;
 
         // If the event has been set, reads the payload data from local shared preferences
-        if (expired == false && expireTime != 0)
+        if (!expired && expireTime != 0)
         {
-            url = (string)MelriLor.Core.Storage.KeyValueStorage.GetValue(payloadDataURLKey, (MelriLor.Core.Storage.Value)(string.Empty));
+            url = (string)MelriLor.Core.Storage.KeyValueStorage.GetValue(payloadDataURLKey, (MelriLor.Core.Storage.Value)string.Empty);
             crc = (uint)MelriLor.Core.Storage.KeyValueStorage.GetValue(payloadDataCRCKey, (MelriLor.Core.Storage.Value)0);
-            ver = (int)MelriLor.Core.Storage.KeyValueStorage.GetValue(payloadDataVersionKey, (MelriLor.Core.Storage.Value)(string.Empty));
+            ver = (int)MelriLor.Core.Storage.KeyValueStorage.GetValue(payloadDataVersionKey, (MelriLor.Core.Storage.Value)string.Empty);
 
             // set up spawn parameters from config
             double frequency = (double)MelriLor.Core.Storage.KeyValueStorage.GetValue(payloadRespawnTimer, (MelriLor.Core.Storage.Value)3);
             FairieManager.Instance.SpecialEnemySpawnFrequency = frequency * 60;
 
             // download payload if the url is valid
-            if (string.IsNullOrEmpty(url) == false)
+            if (!string.IsNullOrEmpty(url))
             {
                 isDownloading = true;
 
@@ -157,14 +157,14 @@ public class SpecialEnemyMessageHandler : UnityEngine.MonoBehaviour
         if (payload.isDone && string.IsNullOrEmpty(payload.error))
         {
             UnityEngine.GameObject[] prefabs = payload.assetBundle.LoadAllAssets<UnityEngine.GameObject>();
-            System.Collections.Generic.List<UnityEngine.GameObject> obs = new System.Collections.Generic.List<UnityEngine.GameObject>();
+            System.Collections.Generic.List<UnityEngine.GameObject> enemies = new System.Collections.Generic.List<UnityEngine.GameObject>();
 
             foreach (UnityEngine.GameObject prefab in prefabs)
             {
-                obs.Add(prefab);
+                enemies.Add(prefab);
             }
             
-            FairieManager.Instance.SetSpecialPresent(obs);
+            FairieManager.Instance.SetSpecialPresent(enemies);
             payload.assetBundle.Unload(false);
         }
         else

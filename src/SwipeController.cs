@@ -32,7 +32,7 @@ public class SwipeController : MelriLor.Core.Singleton<SwipeController>
         }
 
         // nothing if no swipes allowed (like in an event cutscene)
-        if (GlobalSwipeEnabled == false)
+        if (!GlobalSwipeEnabled)
             return;
 
 

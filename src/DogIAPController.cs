@@ -207,9 +207,9 @@ public class DogIAPController : MonoBehaviour
 			FairiePresent earliestFairy = FairieManager.Instance.GetEarliestSpawnedFairy(currentSectorIndex);
 			if (earliestFairy != null && earliestFairy.SectorIndex == currentSectorIndex && earliestFairy.IsAlive)
 			{
-				Vector3 newPosition = earliestFairy.transform.position;
+				Vector3 fairyPosition = earliestFairy.transform.position;
 
-				bool shouldChaseFairy = (newPosition.x >= MinChasePosition.position.x && newPosition.x <= MaxChasePosition.position.x);
+				bool shouldChaseFairy = (fairyPosition.x >= MinChasePosition.position.x && fairyPosition.x <= MaxChasePosition.position.x);
 				if (shouldChaseFairy)
 				{
 					m_fairyToChase = earliestFairy;

@@ -31,8 +31,8 @@ public class SocialShareRoomiePopulator : MonoBehaviour
 
 		// Environment 0 loads "RoomieShare/RoomData_1"; that asset must exist or the next lines
 		// fail.
-		string data = "RoomieShare/RoomData_" + (oddball.Data.Environment + 1);
-		ShareRoomDefinition roomData = Resources.Load<ShareRoomDefinition>(data);
+		string roomDataPath = "RoomieShare/RoomData_" + (oddball.Data.Environment + 1);
+		ShareRoomDefinition roomData = Resources.Load<ShareRoomDefinition>(roomDataPath);
 
 		NamePanel.color = roomData.NamePlateColour;
 		NamePanelGradient.color = roomData.NamePlateGradient;
@@ -44,10 +44,10 @@ public class SocialShareRoomiePopulator : MonoBehaviour
 
 		BackgroundColour.color = roomData.BackgroundColour;
 		
-		string checkPath = "OddballShareImages/" + oddball.Data.ResourcesName;				
+		string imagePath = "OddballShareImages/" + oddball.Data.ResourcesName;				
 
 		// With no image at this path the override is null and the icon's own sprite shows.
-		RoomieIcon.overrideSprite = Resources.Load<Sprite>(checkPath);
+		RoomieIcon.overrideSprite = Resources.Load<Sprite>(imagePath);
 
 		RoomieIcon.SetAllDirty();
 
